@@ -31,6 +31,7 @@ namespace ConfiguracionFA
             this.groupBox2 = new System.Windows.Forms.GroupBox();
             this.btnDesinstalar = new System.Windows.Forms.Button();
             this.bwD = new System.ComponentModel.BackgroundWorker();
+            this.btnCerrar = new System.Windows.Forms.Button();
             this.groupBox1.SuspendLayout();
             this.groupBox2.SuspendLayout();
             this.SuspendLayout();
@@ -132,11 +133,22 @@ namespace ConfiguracionFA
             this.bwD.ProgressChanged += new System.ComponentModel.ProgressChangedEventHandler(this.bwD_ProgressChanged);
             this.bwD.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.bwD_RunWorkerCompleted);
             // 
+            // btnCerrar
+            // 
+            this.btnCerrar.Location = new System.Drawing.Point(384, 225);
+            this.btnCerrar.Name = "btnCerrar";
+            this.btnCerrar.Size = new System.Drawing.Size(109, 34);
+            this.btnCerrar.TabIndex = 5;
+            this.btnCerrar.Text = "Cerrar";
+            this.btnCerrar.UseVisualStyleBackColor = true;
+            this.btnCerrar.Click += new System.EventHandler(this.btnCerrar_Click);
+            // 
             // Form1
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(8F, 16F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(528, 275);
+            this.Controls.Add(this.btnCerrar);
             this.Controls.Add(this.groupBox2);
             this.Controls.Add(this.lblError);
             this.Controls.Add(this.groupBox1);
@@ -169,5 +181,6 @@ namespace ConfiguracionFA
         private GroupBox groupBox2;
         private Button btnDesinstalar;
         private BackgroundWorker bwD;
+        private Button btnCerrar;
     }
 }

@@ -105,7 +105,10 @@ namespace ConfiguracionFA
                 {
                     lblError.Text = "La aplicación no está instalada." + Environment.NewLine + "Descárguela e instálela nuevamente";
                 }
-                return true;
+                else
+                {
+                    control = true;
+                }
             }
             catch (Exception)
             {
@@ -473,9 +476,9 @@ namespace ConfiguracionFA
                     File.Delete(RUTA_INICIO + APP_FIRMA.Replace(".exe", ".lnk"));
                 }
 
-                if (File.Exists(RUTA_MENU_INICIO + "Firmador RES.lnk"))
+                if (File.Exists(RUTA_MENU_INICIO + "Firma Electrónica.lnk"))
                 {
-                    File.Delete(RUTA_MENU_INICIO + "Firmador RES.lnk");
+                    File.Delete(RUTA_MENU_INICIO + "Firma Electrónica.lnk");
                 }
 
                 if (File.Exists(RUTA_INSTALACION + APP_FIRMA))
@@ -521,7 +524,7 @@ namespace ConfiguracionFA
         private void bwD_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             MessageBox.Show("La aplicación se desinstaló correctamente", "Firma Electrónica");
-            Form.ActiveForm.Close();
+            this.Close();
         }
     }
 }
