@@ -192,15 +192,16 @@ namespace ConfiguracionFA.Tests
             Abrir();
             CheckBox chk = Control<CheckBox>("chkInicioAuto");
             Assert.IsTrue(chk.Checked);
+            MethodInfo clic = typeof(CheckBox).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance);
 
-            typeof(CheckBox).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(chk, new object[] { EventArgs.Empty });
+            clic.Invoke(chk, new object[] { EventArgs.Empty });
 
             Assert.IsFalse(chk.Checked);
             Assert.IsFalse(File.Exists(ACCESO_INICIO));
             Assert.AreEqual("acceso", File.ReadAllText(ACCESO_MENU));
 
             // Checking it builds the shortcut through COM, which this host lacks.
-            typeof(CheckBox).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(chk, new object[] { EventArgs.Empty });
+            clic.Invoke(chk, new object[] { EventArgs.Empty });
 
             Assert.AreEqual("No se pudo ejecutar la solicitud", Control<Label>("lblError").Text);
         }
