@@ -313,8 +313,12 @@ namespace ConfiguracionFA
 
             bool control = false;
 
+            int intentos = 0;
+
             // The service list is fetched again on every pass so that Status reflects the current
-            // state rather than a value read earlier. Each pass waits 500 ms between checks.
+            // state rather than a value read earlier. Each pass waits 500 ms between checks. The
+            // loop also ends when the service is not installed, or after 60 passes (30 seconds)
+            // when it has not started.
             do
             {
                 sc = ServiceController.GetServices().FirstOrDefault(s => s.ServiceName == NOMBRE_SERVICIO);
@@ -324,16 +328,16 @@ namespace ConfiguracionFA
                     if (sc.Status.Equals(ServiceControllerStatus.Running))
                         control = true;
                 }
-            } while (!control);
+            } while (!control && sc != null && ++intentos < 60);
             worker.ReportProgress(100);
         }
 
 
         private void bw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // Runs on the UI thread after the polling loop returns, so the flag is set before the
-            // labels are redrawn.
-            servicioActivo = true;
+            // Runs on the UI thread after the polling loop returns. The loop may have ended without
+            // the service running, so its state is read again before the labels are redrawn.
+            servicio();
             checkInicio();
         }
 
@@ -497,6 +501,7 @@ namespace ConfiguracionFA
             catch (Exception)
             {
                 MessageBox.Show("Ocurrió un error al desinstalar los componentes. Inténtelo nuevamente."); 
+                e.Cancel = true;
             }            
         }
 
@@ -523,6 +528,11 @@ namespace ConfiguracionFA
 
         private void bwD_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            // Cancelled when a step failed; its error was shown and the window stays open.
+            if (e.Cancelled)
+            {
+                return;
+            }
             MessageBox.Show("La aplicación se desinstaló correctamente", "Firma Electrónica");
             this.Close();
         }

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -138,6 +139,21 @@ namespace ConfiguracionFA.Tests
             Assert.AreEqual(1, Process.GetProcessesByName("FirmaElectronicaV2").Length);
             Assert.AreEqual("Listo para firmar", Control<Label>("lblAppFirma").Text);
             Assert.IsFalse(Control<Button>("btnAppFirma").Enabled);
+        }
+
+        [Test]
+        public void IniciarAppSinServicioInstaladoDejaDeEsperarlo()
+        {
+            Instalar("Stopped");
+            File.Delete(SERVICIO);
+            Abrir();
+            BackgroundWorker bw = (BackgroundWorker)typeof(Form1).GetField("bw", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+
+            Control<Button>("btnAppFirma").PerformClick();
+
+            Esperar(() => !bw.IsBusy, 5);
+            Assert.AreEqual("Firma no disponible", Control<Label>("lblAppFirma").Text);
+            Assert.IsTrue(Control<Button>("btnAppFirma").Enabled);
         }
 
         [Test]
