@@ -102,7 +102,7 @@ namespace ConfiguracionFA
             // bw
             // 
             this.bw.WorkerReportsProgress = true;
-            this.bw.DoWork += new System.ComponentModel.DoWorkEventHandler(this.wb_DoWork);
+            this.bw.DoWork += new System.ComponentModel.DoWorkEventHandler(this.bw_DoWork);
             this.bw.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.bw_RunWorkerCompleted);
             // 
             // groupBox2

@@ -305,7 +305,7 @@ namespace ConfiguracionFA
             return control;
         }
 
-        private void wb_DoWork(object sender, DoWorkEventArgs e)
+        private void bw_DoWork(object sender, DoWorkEventArgs e)
         {
             BackgroundWorker worker = sender as BackgroundWorker;
 
