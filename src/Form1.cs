@@ -336,8 +336,7 @@ namespace ConfiguracionFA
         private void bw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // Runs on the UI thread after the polling loop returns. The loop may have ended without
-            // the service running, so its state is read again before the labels are redrawn.
-            servicio();
+            // the service running, so checkInicio reads its state again as it redraws the labels.
             checkInicio();
         }
 
